@@ -14,7 +14,7 @@ namespace VTMBResPatcher
 		private const int firstSlotPosition = 0x1AD454;
 		private const int fileLength = 0x1AD472;
 		private static readonly string[] boxNames = { "x1", "y1", "x2", "y2", "x3", "y3", "x4", "y4" };
-		private static readonly short[] fileValues = { 640, 480, 800, 480, 1152, 864, 1280, 960 };
+		private static readonly short[] fileValues = { 640, 480, 800, 600, 1152, 864, 1280, 960 };
 		private readonly string oldFolder = Environment.CurrentDirectory;
 		private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		private byte[] oOriginalBytes;
@@ -53,9 +53,15 @@ namespace VTMBResPatcher
 			oForm.Show();
 		}
 
-		private string text(string name)
+		private string[] boxTexts(string suffix)
 		{
-			return oForm.Controls[name].Text;
+			return Array.ConvertAll(boxNames, name => oForm.Controls[name + suffix].Text);
+		}
+
+		private void assertNothingWritten()
+		{
+			Assert.Equal(oOriginalBytes, File.ReadAllBytes("engine.dll"));
+			Assert.False(File.Exists("engine.dll.bak"));
 		}
 
 		private void click(string name)
@@ -71,11 +77,9 @@ namespace VTMBResPatcher
 				Assert.Empty(oFormWithoutFile.Controls);
 			}
 			startOnEngineDll();
-			for (int i = 0; i < boxNames.Length; i++)
-			{
-				Assert.Equal(fileValues[i].ToString(), text(boxNames[i] + "old"));
-				Assert.Equal(fileValues[i].ToString(), text(boxNames[i] + "new"));
-			}
+			string[] shownValues = Array.ConvertAll(fileValues, value => value.ToString());
+			Assert.Equal(shownValues, boxTexts("old"));
+			Assert.Equal(shownValues, boxTexts("new"));
 		}
 
 		[Fact]
@@ -88,7 +92,7 @@ namespace VTMBResPatcher
 			click("buttonPatchIt");
 			Assert.Equal(withValues(oOriginalBytes, newValues), File.ReadAllBytes("engine.dll"));
 			Assert.Equal(oOriginalBytes, File.ReadAllBytes("engine.dll.bak"));
-			Assert.Equal("Patching successful!", text("statusLabel"));
+			Assert.Equal("Patching successful!", oForm.Controls["statusLabel"].Text);
 		}
 
 		[Fact]
@@ -99,13 +103,8 @@ namespace VTMBResPatcher
 			oForm.Controls["y2new"].Text = "abc";
 			oForm.Controls["x4new"].Text = "40000";
 			click("buttonPatchIt");
-			for (int i = 0; i < boxNames.Length; i++)
-			{
-				bool bad = boxNames[i] == "x1" || boxNames[i] == "y2" || boxNames[i] == "x4";
-				Assert.Equal(bad ? "not a valid number" : fileValues[i].ToString(), text(boxNames[i] + "new"));
-			}
-			Assert.Equal(oOriginalBytes, File.ReadAllBytes("engine.dll"));
-			Assert.False(File.Exists("engine.dll.bak"));
+			Assert.Equal(new[] { "not a valid number", "480", "800", "not a valid number", "1152", "864", "not a valid number", "960" }, boxTexts("new"));
+			assertNothingWritten();
 		}
 
 		[Fact]
@@ -113,13 +112,12 @@ namespace VTMBResPatcher
 		{
 			startOnEngineDll();
 			click("setDefaultValues");
-			Assert.Equal(new[] { "800", "600", "1024", "768", "1280", "1024", "1600", "1200" }, Array.ConvertAll(boxNames, name => text(name + "new")));
+			Assert.Equal(new[] { "800", "600", "1024", "768", "1280", "1024", "1600", "1200" }, boxTexts("new"));
 			click("setWideScreen");
-			Assert.Equal(new[] { "854", "480", "1280", "720", "1366", "768", "1920", "1080" }, Array.ConvertAll(boxNames, name => text(name + "new")));
+			Assert.Equal(new[] { "854", "480", "1280", "720", "1366", "768", "1920", "1080" }, boxTexts("new"));
 			click("setNoteBookWideScreen");
-			Assert.Equal(new[] { "1280", "800", "1440", "900", "1680", "1050", "1920", "1200" }, Array.ConvertAll(boxNames, name => text(name + "new")));
-			Assert.Equal(oOriginalBytes, File.ReadAllBytes("engine.dll"));
-			Assert.False(File.Exists("engine.dll.bak"));
+			Assert.Equal(new[] { "1280", "800", "1440", "900", "1680", "1050", "1920", "1200" }, boxTexts("new"));
+			assertNothingWritten();
 		}
 
 		[Fact]
