@@ -87,8 +87,7 @@ namespace VTMBResPatcher
 		private short readShort(BinaryReader oBinaryReader, byte[] oLocalByteBuffer, int position)
 		{
 			oBinaryReader.BaseStream.Position = position;
-			short shortValue = oBinaryReader.ReadInt16();
-			return shortValue;
+			return oBinaryReader.ReadInt16();
 		}
 
 		private void writeShort(BinaryWriter oBinaryWriter, short shortValue, int position)
