@@ -53,7 +53,7 @@ namespace VTMBResPatcher
 				0x8000, true);
 			oBinaryReaderOriginal = 
 				new BinaryReader(oFileStreamOriginal);
-			// ReadInt16 is little-endian, so a stored value above 32767 shows as negative.
+			// ReadInt16 reads a signed little-endian value, so a stored value above 32767 shows as negative.
 			x1OldValue = readShort(oBinaryReaderOriginal, oLocalByteBuffer, x1FilePos);
 			y1OldValue = readShort(oBinaryReaderOriginal, oLocalByteBuffer, y1FilePos);
 			x2OldValue = readShort(oBinaryReaderOriginal, oLocalByteBuffer, x2FilePos);
